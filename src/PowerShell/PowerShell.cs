@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace PowerShell
+{
+    internal static class PSCommandFunctions
+    {
+        internal static unsafe CPSCmdLib* CreateCommand(CPSCmdLib* pLibrary)
+        {
+            CPSLibraryImpl.Create(pLibrary);
+            return pLibrary;
+        }
+
+        internal static unsafe void DestroyCommand(CPSCmdLib* pLibrary)
+        {
+            CPSLibraryImpl.Destroy(pLibrary);
+        }
+
+        internal static unsafe char* GetException(CPSCmdLib* pLibrary)
+        {
+            // For a handle with no session this dereferences null and throws
+            // NullReferenceException.
+            return CPSLibraryImpl.This(pLibrary).Exception();
+        }
+
+        internal static unsafe void StopAsyncCommand(CPSCmdLib* pLibrary)
+        {
+            CPSLibraryImpl.This(pLibrary).StopAsyncCommand();
+        }
+
+        internal static bool LessThan(CPSLibraryPtr _Left, CPSLibraryPtr _Right)
+        {
+            return _Left.op_LessThan(_Right);
+        }
+    }
+
+    internal sealed class CPSLibraryPtrComparer : IComparer<CPSLibraryPtr>
+    {
+        /// <summary>
+        /// Two handles compare equal only when neither orders before the other, so the table
+        /// matches sessions by address.
+        /// </summary>
+        public int Compare(CPSLibraryPtr left, CPSLibraryPtr right)
+        {
+            if (PSCommandFunctions.LessThan(left, right))
+            {
+                return -1;
+            }
+            if (PSCommandFunctions.LessThan(right, left))
+            {
+                return 1;
+            }
+            return 0;
+        }
+    }
+
+    internal partial class CPSLibraryImpl : IDisposable
+    {
+        private System.Management.Automation.PowerShell m_ps;
+        private unsafe IUnknown* m_punkConsole;
+        private unsafe char* m_pszException;
+
+        private static SortedDictionary<CPSLibraryPtr, CPSLibraryImpl> m_mapImpl = null;
+
+        [DllImport("msvcrt.dll", EntryPoint = "free", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe void DeleteNative(void* p);
+
+        public unsafe CPSLibraryImpl()
+        {
+            m_punkConsole = null;
+            m_pszException = null;
+            m_ps = System.Management.Automation.PowerShell.Create();
+        }
+
+        public static unsafe void Create(CPSCmdLib* pLibrary)
+        {
+            // Created on first use; any other method that takes the lock before this has run fails
+            // because the table is still null.
+            if (m_mapImpl == null)
+            {
+                m_mapImpl = new SortedDictionary<CPSLibraryPtr, CPSLibraryImpl>(new CPSLibraryPtrComparer());
+            }
+            lock (m_mapImpl)
+            {
+                CPSLibraryPtr temp_pLibrary = new CPSLibraryPtr(pLibrary);
+                CPSLibraryImpl impl = new CPSLibraryImpl();
+                CPSLibraryPtr tempPtr = new CPSLibraryPtr(temp_pLibrary);
+                // A handle that already has a session keeps it; the instance built above is then
+                // simply dropped.
+                if (!m_mapImpl.ContainsKey(tempPtr))
+                {
+                    m_mapImpl.Add(tempPtr, impl);
+                }
+            }
+        }
+
+        public static unsafe void Destroy(CPSCmdLib* pLibrary)
+        {
+            lock (m_mapImpl)
+            {
+                CPSLibraryPtr tempPtr = new CPSLibraryPtr(pLibrary);
+                CPSLibraryPtr findPtr = new CPSLibraryPtr(tempPtr);
+                CPSLibraryImpl impl;
+                if (m_mapImpl.TryGetValue(findPtr, out impl) && impl.m_pszException != null)
+                {
+                    DeleteNative(impl.m_pszException);
+                    impl.m_pszException = null;
+                }
+                CPSLibraryPtr tempremovePtr = new CPSLibraryPtr(tempPtr);
+                // Removing a handle that is not in the table does nothing, so calling this twice
+                // for the same handle is harmless.
+                m_mapImpl.Remove(tempremovePtr);
+            }
+        }
+
+        public static unsafe CPSLibraryImpl This(CPSCmdLib* pLibrary)
+        {
+            lock (m_mapImpl)
+            {
+                CPSLibraryPtr tempPtr = new CPSLibraryPtr(new CPSLibraryPtr(pLibrary));
+                CPSLibraryImpl impl;
+                if (m_mapImpl.TryGetValue(tempPtr, out impl))
+                {
+                    return impl;
+                }
+                else
+                {
+                    // Callers that dereference the result without a check will throw for an
+                    // unknown handle.
+                    return null;
+                }
+            }
+        }
+
+        public unsafe char* Exception()
+        {
+            // Null means no error text has been stored; the buffer stays owned by the session
+            // until it is destroyed.
+            return m_pszException;
+        }
+
+        public void StopAsyncCommand()
+        {
+            m_ps.Stop();
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseInstance();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
