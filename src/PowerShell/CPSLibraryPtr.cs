@@ -6,6 +6,11 @@ namespace PowerShell
     {
         private IntPtr m_value;
 
+        public unsafe CPSLibraryPtr(CPSCmdLib* pLibrary)
+        {
+            m_value = (IntPtr)pLibrary;
+        }
+
         /// <summary>
         /// Copies only the address, so the copy and the original refer to the same native handle.
         /// </summary>

@@ -4,6 +4,14 @@ using System.Runtime.InteropServices;
 
 namespace PowerShell
 {
+    internal struct CPSCmdLib
+    {
+    }
+
+    internal struct IUnknown
+    {
+    }
+
     internal static class PSCommandFunctions
     {
         internal static unsafe CPSCmdLib* CreateCommand(CPSCmdLib* pLibrary)
@@ -110,7 +118,10 @@ namespace PowerShell
                 CPSLibraryPtr tempremovePtr = new CPSLibraryPtr(tempPtr);
                 // Removing a handle that is not in the table does nothing, so calling this twice
                 // for the same handle is harmless.
-                m_mapImpl.Remove(tempremovePtr);
+                if (m_mapImpl.Remove(tempremovePtr))
+                {
+                    impl.Dispose();
+                }
             }
         }
 
@@ -143,6 +154,11 @@ namespace PowerShell
         public void StopAsyncCommand()
         {
             m_ps.Stop();
+        }
+
+        private void ReleaseInstance()
+        {
+            m_ps.Dispose();
         }
 
         protected virtual void Dispose(bool disposing)

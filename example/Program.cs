@@ -1,0 +1,25 @@
+using System;
+using PowerShell;
+
+unsafe
+{
+    CPSCmdLib library;
+    CPSCmdLib* pLibrary = &library;
+
+    PSCommandFunctions.CreateCommand(pLibrary);
+    Console.WriteLine("created a session");
+    char* pszException = PSCommandFunctions.GetException(pLibrary);
+    Console.WriteLine("error text: " + (pszException == null ? "(none)" : new string(pszException)));
+    PSCommandFunctions.StopAsyncCommand(pLibrary);
+    Console.WriteLine("stopped its command");
+    PSCommandFunctions.DestroyCommand(pLibrary);
+    Console.WriteLine("destroyed the session");
+    try
+    {
+        PSCommandFunctions.GetException(pLibrary);
+    }
+    catch (NullReferenceException)
+    {
+        Console.WriteLine("error text after destroy: no session");
+    }
+}
