@@ -1,5 +1,6 @@
 using System;
 using PowerShell;
+using UiPath;
 
 unsafe
 {
@@ -22,4 +23,10 @@ unsafe
     {
         Console.WriteLine("error text after destroy: no session");
     }
+}
+
+foreach (string relativePath in args)
+{
+    System.Activities.Activity activity = MapFilePathToActivity_93063903935340c8aab522ec692cb083.MapFilePathToActivity(relativePath);
+    Console.WriteLine(relativePath + ": " + (activity == null ? "(none)" : activity.GetType().FullName));
 }

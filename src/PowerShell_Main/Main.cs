@@ -1,0 +1,6 @@
+namespace PowerShell
+{
+    public class Main : System.Activities.Activity
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PowerShell
+{
+    public class move : System.Activities.Activity
+    {
+    }
+}
