@@ -87,7 +87,7 @@ namespace PowerShell
             // because the table is still null.
             if (m_mapImpl == null)
             {
-                m_mapImpl = new SortedDictionary<CPSLibraryPtr, CPSLibraryImpl>(new CPSLibraryPtrComparer());
+                System.Threading.Interlocked.CompareExchange(ref m_mapImpl, new SortedDictionary<CPSLibraryPtr, CPSLibraryImpl>(new CPSLibraryPtrComparer()), null);
             }
             lock (m_mapImpl)
             {
