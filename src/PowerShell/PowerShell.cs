@@ -91,14 +91,13 @@ namespace PowerShell
             }
             lock (m_mapImpl)
             {
-                CPSLibraryPtr temp_pLibrary = new CPSLibraryPtr(pLibrary);
+                CPSLibraryPtr libraryPtr = new CPSLibraryPtr(pLibrary);
                 CPSLibraryImpl impl = new CPSLibraryImpl();
-                CPSLibraryPtr tempPtr = new CPSLibraryPtr(temp_pLibrary);
                 // A handle that already has a session keeps it; the instance built above is then
                 // simply dropped.
-                if (!m_mapImpl.ContainsKey(tempPtr))
+                if (!m_mapImpl.ContainsKey(libraryPtr))
                 {
-                    m_mapImpl.Add(tempPtr, impl);
+                    m_mapImpl.Add(libraryPtr, impl);
                 }
             }
         }
@@ -107,18 +106,16 @@ namespace PowerShell
         {
             lock (m_mapImpl)
             {
-                CPSLibraryPtr tempPtr = new CPSLibraryPtr(pLibrary);
-                CPSLibraryPtr findPtr = new CPSLibraryPtr(tempPtr);
+                CPSLibraryPtr libraryPtr = new CPSLibraryPtr(pLibrary);
                 CPSLibraryImpl impl;
-                if (m_mapImpl.TryGetValue(findPtr, out impl) && impl.m_pszException != null)
+                if (m_mapImpl.TryGetValue(libraryPtr, out impl) && impl.m_pszException != null)
                 {
                     DeleteNative(impl.m_pszException);
                     impl.m_pszException = null;
                 }
-                CPSLibraryPtr tempremovePtr = new CPSLibraryPtr(tempPtr);
                 // Removing a handle that is not in the table does nothing, so calling this twice
                 // for the same handle is harmless.
-                if (m_mapImpl.Remove(tempremovePtr))
+                if (m_mapImpl.Remove(libraryPtr))
                 {
                     impl.Dispose();
                 }
@@ -129,9 +126,9 @@ namespace PowerShell
         {
             lock (m_mapImpl)
             {
-                CPSLibraryPtr tempPtr = new CPSLibraryPtr(new CPSLibraryPtr(pLibrary));
+                CPSLibraryPtr libraryPtr = new CPSLibraryPtr(pLibrary);
                 CPSLibraryImpl impl;
-                if (m_mapImpl.TryGetValue(tempPtr, out impl))
+                if (m_mapImpl.TryGetValue(libraryPtr, out impl))
                 {
                     return impl;
                 }
