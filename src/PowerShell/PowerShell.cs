@@ -37,9 +37,9 @@ namespace PowerShell
             CPSLibraryImpl.This(pLibrary).StopAsyncCommand();
         }
 
-        internal static bool LessThan(CPSLibraryPtr _Left, CPSLibraryPtr _Right)
+        internal static bool LessThan(CPSLibraryPtr left, CPSLibraryPtr right)
         {
-            return _Left.op_LessThan(_Right);
+            return left.op_LessThan(right);
         }
     }
 
